@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Gamelogic.Grids;
 using System.Collections.Generic;
-using AppEldelix;
+using PrisaFen;
 
 /// <summary>
 /// Builds the hex board of Block cells, tracks what occupies each cell, and tells registered

@@ -1,5 +1,5 @@
 using Gamelogic.Grids;
-using AppEldelix;
+using PrisaFen;
 
 /// <summary>
 /// Observer payload carrying the grid point of a picked cell.

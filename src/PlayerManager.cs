@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using AppEldelix;
+using PrisaFen;
 
 public class PlayerManager : ModuleManager {
 

@@ -1,0 +1,93 @@
+// Stand-in for the Gamelogic hex-grid package: a plain replacement written from its callers in src/.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Gamelogic.Grids
+{
+	/// <summary>
+	/// A rectangle-shaped board of flat-topped hexes holding one value per cell.
+	/// Column x runs 0..width-1; in column x, y runs -floor(x/2)..height-1-floor(x/2).
+	/// Enumerates column by column, y ascending within a column.
+	/// </summary>
+	public class FlatHexGrid<T> : IEnumerable<FlatHexPoint>
+	{
+		private static readonly FlatHexPoint[] directions =
+		{
+			new FlatHexPoint(1, 0),
+			new FlatHexPoint(1, -1),
+			new FlatHexPoint(0, -1),
+			new FlatHexPoint(-1, 0),
+			new FlatHexPoint(-1, 1),
+			new FlatHexPoint(0, 1)
+		};
+
+		private readonly int width;
+		private readonly int height;
+		private readonly T[] cells;
+
+		private FlatHexGrid(int width, int height)
+		{
+			if (width < 0 || height < 0)
+				throw new ArgumentOutOfRangeException(width < 0 ? "width" : "height");
+
+			this.width = width;
+			this.height = height;
+			cells = new T[width * height];
+		}
+
+		/// <summary>
+		/// A board of width columns with height cells each.
+		/// </summary>
+		public static FlatHexGrid<T> FatRectangle(int width, int height)
+		{
+			return new FlatHexGrid<T>(width, height);
+		}
+
+		public T this[FlatHexPoint point]
+		{
+			get { return cells[IndexOf(point)]; }
+			set { cells[IndexOf(point)] = value; }
+		}
+
+		public bool Contains(FlatHexPoint point)
+		{
+			if (point.X < 0 || point.X >= width)
+				return false;
+
+			int row = point.Y + point.X / 2;
+			return row >= 0 && row < height;
+		}
+
+		/// <summary>
+		/// The six neighbours of point, whether they lie inside the grid or not.
+		/// </summary>
+		public IEnumerable<FlatHexPoint> GetAllNeighbors(FlatHexPoint point)
+		{
+			foreach (FlatHexPoint d in directions)
+				yield return new FlatHexPoint(point.X + d.X, point.Y + d.Y);
+		}
+
+		public IEnumerator<FlatHexPoint> GetEnumerator()
+		{
+			for (int x = 0; x < width; x++)
+			{
+				for (int row = 0; row < height; row++)
+					yield return new FlatHexPoint(x, row - x / 2);
+			}
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
+		private int IndexOf(FlatHexPoint point)
+		{
+			if (!Contains(point))
+				throw new ArgumentOutOfRangeException("point", "Point " + point + " is not in the grid.");
+
+			return point.X * height + point.Y + point.X / 2;
+		}
+	}
+}
