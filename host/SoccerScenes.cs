@@ -17,7 +17,7 @@ public static partial class Scenes
 		Texture[] squads = SquadTextures();
 		var main = Make("MainPanel", root);
 		var squad = Make("SquadPanel", root, false);
-		var help = Make("HelpPanel", root, false);
+		var help = Make("HelpPanel", root);
 		var local = Add<UITexture>(Make("LocalSquad", squad));
 		var visitor = Add<UITexture>(Make("VisitorSquad", squad));
 		local.mainTexture = visitor.mainTexture = squads[0];
@@ -202,6 +202,7 @@ public static partial class Scenes
 		Board b = BuildBoard();
 		var tutorial = Add<Tutorial>(Make("Tutorial"));
 		HandBoard(tutorial, b);
+		b.beginGame.SetActive(false);
 		Button("MenuButton", b.endGame, tutorial, "LoadMenuLevel");
 		tutorial.tutoLabel = Label("TutoLabel", b.hudRoot);
 		tutorial.nextButton = Button("NextButton", b.hudRoot, tutorial, "NexState");

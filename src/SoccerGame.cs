@@ -93,11 +93,11 @@ public class SoccerGame : PrisaFen.Game
 		hudManager.Initialize();
 
 
-		playerManager.RegisterOnDestination(OnDestinationPlayer);
 		playerManager.OnSelectPlayer += HandleOnSelectPlayer;
 
 		playerManager.CreatePlayers(aYHexWorld.RightPositions, OnInstantiatePlayer);
 		playerManager.CreatePlayers(aYHexWorld.LeftPositions, OnInstantiatePlayer);
+		playerManager.RegisterOnDestination(OnDestinationPlayer);
 
 		// Team 1 always opens the match. SetBallTo(5) gives the ball to player id 5, and after a
 		// shot the ball goes to 5 or 0 depending on which team shot.

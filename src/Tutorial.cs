@@ -76,11 +76,10 @@ public class Tutorial : Game
 		hudManager.Initialize();
 		
 		
-		playerManager.RegisterOnDestination(OnDestinationPlayer);
-		
 		playerManager.OnSelectPlayer += HandleOnSelectPlayer;
 		playerManager.CreatePlayers(aYHexWorld.RightPositions, OnInstantiatePlayer);
 		playerManager.CreatePlayers(aYHexWorld.LeftPositions, OnInstantiatePlayer);
+		playerManager.RegisterOnDestination(OnDestinationPlayer);
 		currentTeam = MenuManager.TEAM2;
 		
 		//test
@@ -94,6 +93,9 @@ public class Tutorial : Game
 		// -1 marks a die not yet rolled.
 		teamDiceValues.Add(-1);
 		teamDiceValues.Add(-1);
+
+		winVersusGame.Add(SingleWinVersusGame);
+		winVersusGame.Add(SingleWinVersusGame);
 		
 		scores[MenuManager.TEAM1] = 0;
 		scores[MenuManager.TEAM2] = 0;
@@ -700,7 +702,9 @@ public class Tutorial : Game
 		int layerMask = 1 << 8;
 		aYHexWorld.SetContent(currentSelectedPlayer.PlayerCell, -1);
 		var block = cell.ThisBlock;
-		playerManager.Move(block);
+		// The click on the carrier, a teammate here, made it the player manager's current player,
+		// so the winner moves itself.
+		currentSelectedPlayer.Move(block);
 		aYHexWorld.SetContent(cell, currentSelectedPlayer.PlayerId);
 		
 		playerActionCount++;
@@ -747,7 +751,7 @@ public class Tutorial : Game
 	}
 	#endregion
 	/// <summary>
-	/// Waits for TEAM2's roll; a roll during TEAM2's turn always adds to TEAM1's score, and
+	/// Waits for TEAM2's roll; a roll during TEAM2's turn always counts a goal for TEAM2, and
 	/// reaching 3 ends the game.
 	/// </summary>
 	private void SingleShotGame()
@@ -758,7 +762,7 @@ public class Tutorial : Game
 		
 		if(currentTeam == MenuManager.TEAM2)
 		{
-			scores[MenuManager.TEAM1]++;
+			scores[MenuManager.TEAM2]++;
 			hudManager.SetScores(scores[MenuManager.TEAM1], scores[MenuManager.TEAM2]);
 			goalMessage.SetActive(true);
 		}

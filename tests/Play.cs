@@ -34,3 +34,21 @@ public class Play
 		return Engine.Objects.Select(g => g.GetComponent<T>()).First(c => c != null);
 	}
 }
+
+public static class Dice
+{
+	/// <summary>Seeds the engine so that the next two dice rolls, in roll order, satisfy want.</summary>
+	public static void Next(System.Func<int, int, bool> want)
+	{
+		for (int seed = 0; ; seed++)
+		{
+			UnityEngine.Random.InitState(seed);
+			int first = UnityEngine.Random.Range(0, 5454658) % 6, second = UnityEngine.Random.Range(0, 5454658) % 6;
+			if (want(first, second))
+			{
+				UnityEngine.Random.InitState(seed);
+				return;
+			}
+		}
+	}
+}
