@@ -12,10 +12,10 @@ public class SoccerTests
 		return play;
 	}
 
-	static Color CellColor(int i) { return Play.Find("Block(Clone)" + i).renderer.material.color; }
-	static Player PlayerOn(int i) { return Play.Find("Block(Clone)" + i).GetComponent<CellSelection>().Player; }
-	static Player Carrier { get { return Play.One<PlayerManager>().PlayerHasBall; } }
-	static bool Shown(string name) { return Play.Find(name) != null; }
+	internal static Color CellColor(int i) { return Play.Find("Block(Clone)" + i).renderer.material.color; }
+	internal static Player PlayerOn(int i) { return Play.Find("Block(Clone)" + i).GetComponent<CellSelection>().Player; }
+	internal static Player Carrier { get { return Play.One<PlayerManager>().PlayerHasBall; } }
+	internal static bool Shown(string name) { return Play.Find(name) != null; }
 
 	/// <summary>Team 1 spends its four actions moving player 6 between cells 10 and 11.</summary>
 	const string FourMoves = "click Block(Clone)10\nclick Block(Clone)11\nwait 3\nclick Block(Clone)11\nclick Block(Clone)10\nwait 3\n"
