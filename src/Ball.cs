@@ -63,6 +63,7 @@ public class Ball : MonoBehaviour {
 	/// The goal mouth and the out zones are triggers, told apart by their tag.
 	/// </summary>
 	void OnTriggerEnter(Collider other) {
+		Debug.Log("Ball: " + other.tag + " at " + transform.position);
 		if(other.tag == "Goal" && OnGoal != null) {
 			OnGoal();
 		} else if(other.tag == "Out" && OnBallOutSide != null) {
@@ -78,7 +79,10 @@ public class Ball : MonoBehaviour {
 			if(OnCollideWithField != null) {
 				OnCollideWithField();
 			}
-		} else if(OnGoalCollision != null) {
+			return;
+		}
+		Debug.Log("Ball hits " + collision.gameObject.name + " at " + collision.contacts[0].point);
+		if(OnGoalCollision != null) {
 			OnGoalCollision(collision.contacts[0].point);
 		}
 	}

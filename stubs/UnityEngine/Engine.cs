@@ -75,8 +75,11 @@ namespace UnityEngine
 			Call(b, "Awake");
 		}
 
-		/// <summary>Runs one frame: physics, Start and Update, coroutines, then a pending level load.</summary>
-		public static void Step()
+		/// <summary>
+		/// Runs one frame: physics, Start, the host's input (such as a button click), Update,
+		/// coroutines, then a pending level load.
+		/// </summary>
+		public static void Step(Action input = null)
 		{
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -88,6 +91,8 @@ namespace UnityEngine
 				b.started = true;
 				Call(b, "Start");
 			}
+			if (input != null)
+				input();
 			foreach (var b in list)
 				if (b.isActiveAndEnabled)
 					Call(b, "Update");

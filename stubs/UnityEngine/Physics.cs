@@ -177,7 +177,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Moves each rigidbody, then sends OnTriggerEnter when its sphere enters a trigger and
-		/// OnCollisionEnter with a bounce when it meets a solid collider.
+		/// OnCollisionEnter with a bounce when it meets a solid collider, which it then rests on.
 		/// </summary>
 		internal static void Step(float dt)
 		{
@@ -199,21 +199,29 @@ namespace UnityEngine
 						body.touching.Remove(other);
 						continue;
 					}
-					if (!body.touching.Add(other))
-						continue;
+					bool entered = body.touching.Add(other);
 					if (other.isTrigger)
 					{
-						body.gameObject.SendMessage("OnTriggerEnter", other);
-						other.gameObject.SendMessage("OnTriggerEnter", sphere);
+						if (entered)
+						{
+							body.gameObject.SendMessage("OnTriggerEnter", other);
+							other.gameObject.SendMessage("OnTriggerEnter", sphere);
+						}
 						continue;
 					}
 					Vector3 n = (p - q).normalized;
 					if (n == Vector3.zero)
 						n = -body.velocity.normalized;
 					float vn = Vector3.Dot(body.velocity, n);
-					if (vn < 0 && !body.isKinematic)
-						body.velocity -= n * vn * (1 + body.bounciness);
-					body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other, contacts = new[] { new ContactPoint { point = q, normal = n } } });
+					// A solid stops the sphere: it bounces on entry, then rests on the surface while touching.
+					if (!body.isKinematic)
+					{
+						if (vn < 0)
+							body.velocity -= n * vn * (entered ? 1 + body.bounciness : 1);
+						body.transform.position += q + n * sphere.WorldRadius - p;
+					}
+					if (entered)
+						body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other, contacts = new[] { new ContactPoint { point = q, normal = n } } });
 				}
 			}
 		}
