@@ -3,31 +3,22 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static GameObject WorldBlock()
+	/// <summary>HexWorld or RectWorld with a Block prefab, a grid root and the height map.</summary>
+	static void GridWorld<T>(Vector3 cameraPosition) where T : MonoBehaviour
 	{
+		MainCamera(cameraPosition, new Vector3(90, 0, 0), 8);
+		var world = Add<T>(Make(typeof(T).Name));
 		var block = Make("Block");
 		Add<Block>(block);
 		Add<Renderer>(block);
-		return Prefab(block);
+		Set(world, "blockPrefab", Prefab(block).GetComponent<Block>());
+		Set(world, "gridRoot", Make("GridRoot"));
+		Set(world, "heightMap", heightMap ?? BlankMap());
 	}
 
-	static void HexWorldScene()
-	{
-		MainCamera(new Vector3(7, 20, 6), new Vector3(90, 0, 0), 8);
-		var world = Add<HexWorld>(Make("HexWorld"));
-		world.blockPrefab = WorldBlock().GetComponent<Block>();
-		world.gridRoot = Make("GridRoot");
-		world.heightMap = heightMap ?? BlankMap();
-	}
+	static void HexWorldScene() { GridWorld<HexWorld>(new Vector3(7, 20, 6)); }
 
-	static void RectWorldScene()
-	{
-		MainCamera(new Vector3(7, 20, 5), new Vector3(90, 0, 0), 8);
-		var world = Add<RectWorld>(Make("RectWorld"));
-		world.blockPrefab = WorldBlock().GetComponent<Block>();
-		world.gridRoot = Make("GridRoot");
-		world.heightMap = heightMap ?? BlankMap();
-	}
+	static void RectWorldScene() { GridWorld<RectWorld>(new Vector3(7, 20, 5)); }
 
 	static void KeeperScene()
 	{

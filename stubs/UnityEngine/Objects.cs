@@ -109,7 +109,7 @@ namespace UnityEngine
 			Object o = v as Object;
 			if (o != null)
 				return map.ContainsKey(o) ? map[o] : v;
-			if (v == null || !v.GetType().IsSerializable || v.GetType().IsValueType || v is string)
+			if (v == null || !v.GetType().IsDefined(typeof(SerializableAttribute), false) || v.GetType().IsValueType || v is string)
 				return v;
 			object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
 			foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
