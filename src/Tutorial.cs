@@ -76,6 +76,7 @@ public class Tutorial : Game
 		hudManager.Initialize();
 		
 		
+		
 		playerManager.OnSelectPlayer += HandleOnSelectPlayer;
 		playerManager.CreatePlayers(aYHexWorld.RightPositions, OnInstantiatePlayer);
 		playerManager.CreatePlayers(aYHexWorld.LeftPositions, OnInstantiatePlayer);
