@@ -28,9 +28,6 @@ namespace Gamelogic.Grids
 
 		private FlatHexGrid(int width, int height)
 		{
-			if (width < 0 || height < 0)
-				throw new ArgumentOutOfRangeException(width < 0 ? "width" : "height");
-
 			this.width = width;
 			this.height = height;
 			cells = new T[width * height];
