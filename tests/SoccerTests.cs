@@ -17,9 +17,14 @@ public class SoccerTests
 	internal static Player Carrier { get { return Play.One<PlayerManager>().PlayerHasBall; } }
 	internal static bool Shown(string name) { return Play.Find(name) != null; }
 
+	/// <summary>Moves a player from cell to cell along the given cells, one action a step.</summary>
+	internal static string Walk(params int[] cells)
+	{
+		return string.Join("\n", cells.Skip(1).Select((to, i) => "click Block(Clone)" + cells[i] + "\nclick Block(Clone)" + to + "\nwait 3"));
+	}
+
 	/// <summary>Team 1 spends its four actions moving player 6 between cells 10 and 11.</summary>
-	const string FourMoves = "click Block(Clone)10\nclick Block(Clone)11\nwait 3\nclick Block(Clone)11\nclick Block(Clone)10\nwait 3\n"
-		+ "click Block(Clone)10\nclick Block(Clone)11\nwait 3\nclick Block(Clone)11\nclick Block(Clone)10\nwait 3";
+	static readonly string FourMoves = Walk(10, 11, 10, 11, 10);
 
 	[Fact]
 	public void MenuStartsTheAdServiceThenShowsInterstitialsAndSwitchesPanels()
@@ -83,7 +88,7 @@ public class SoccerTests
 		var play = Match(true);
 		play.Do("click Block(Clone)10");
 		Assert.Equal(Color.blue, CellColor(10));
-		Assert.True(new[] { 4, 5, 9, 11, 16, 17 }.All(i => CellColor(i) == Color.red));
+		Assert.True(new[] { 4, 5, 9, 11, 17, 18 }.All(i => CellColor(i) == Color.red));
 		play.Do("click Block(Clone)11\nwait 1");
 		Assert.True(Shown("Arrow"));
 		Assert.Equal(6, PlayerOn(10).PlayerId);
@@ -118,11 +123,11 @@ public class SoccerTests
 		Assert.False(Shown("ShotB3"));
 	}
 
-	/// <summary>Team 0's player 0 on cell 14 challenges the carrier on cell 8; team 0 rolls first.</summary>
+	/// <summary>Team 0's player 0 steps from cell 14 to 15 and challenges the carrier on cell 8; team 0 rolls first.</summary>
 	static Play Duel(System.Func<int, int, bool> dice)
 	{
 		var play = Match(true);
-		play.Do(FourMoves + "\nclick Block(Clone)14\nclick Block(Clone)8\nwait 5.5");
+		play.Do(FourMoves + "\n" + Walk(14, 15) + "\nclick Block(Clone)15\nclick Block(Clone)8\nwait 5.5");
 		Dice.Next(dice);
 		play.Do("press RollButton0\npress RollButton1\nwait 4");
 		return play;
@@ -144,14 +149,17 @@ public class SoccerTests
 		var play = Duel((team0, team1) => team0 == team1);
 		Assert.DoesNotContain("wins", play.Output);
 		Assert.Equal(5, Carrier.PlayerId);
-		Assert.True(Shown("ShotA2") && !Shown("ShotA3"));
+		Assert.True(Shown("ShotA1") && !Shown("ShotA2"));
 	}
 
-	/// <summary>Pass to player 9 on cell 43, move it to the shot cell 38, then shoot; team 0 rolls first.</summary>
+	/// <summary>
+	/// Pass to player 7 on cell 25 and walk it to the shot cell 46 over two turns (team 0 moves player 1
+	/// between them), then shoot; team 0 rolls first.
+	/// </summary>
 	static Play Shot(System.Func<int, int, bool> dice)
 	{
 		var play = Match(true);
-		play.Do("click Block(Clone)8\nclick Block(Clone)43\nwait 1\nclick Block(Clone)43\nclick Block(Clone)38\nwait 3\nclick Block(Clone)38");
+		play.Do("click Block(Clone)8\nclick Block(Clone)25\nwait 1\n" + Walk(25, 33, 41, 40) + "\n" + Walk(30, 31, 30, 31, 30) + "\n" + Walk(40, 39, 46) + "\nclick Block(Clone)46");
 		Assert.True(Play.Find("BallButtonTop").collider.enabled && Shown("Blink"));
 		play.Do("press BallButtonTop\nwait 4");
 		Dice.Next(dice);
@@ -178,7 +186,7 @@ public class SoccerTests
 		var play = Shot((team0, team1) => team1 <= team0);
 		Assert.True(Shown("MissMessage"));
 		play.Do("wait 5.5");
-		Assert.Equal(9, PlayerOn(43).PlayerId);
+		Assert.Equal(7, PlayerOn(25).PlayerId);
 		Assert.Equal(0, Carrier.PlayerId);
 		Assert.True(Shown("ShotA3") && !Shown("MissMessage"));
 	}
@@ -189,12 +197,13 @@ public class SoccerTests
 		var play = Match(false);
 		play.Do(FourMoves);
 		Dice.Next((computer, human) => computer > human);
-		play.Do("wait 12\npress RollButton1\nwait 4");
+		play.Do("wait 20\npress RollButton1\nwait 4");
 		Assert.Contains("Team 0 wins", play.Output);
 		play.Do("wait 10");
 		Assert.Equal(0, Carrier.TeamId);
+		// Team 1 spends its turns away from the computer's path, once its turn has begun.
 		for (int i = 0; i < 60 && !play.Output.Contains("Shot: Enter"); i++)
-			play.Do("wait 1");
+			play.Do(Shown("ShotB3") ? "wait 1\n" + Walk(43, 44, 43, 44, 43) : "wait 1");
 		Assert.Contains("Shot: Enter", play.Output);
 	}
 }

@@ -13,10 +13,10 @@ public class TutorialTests
 
 	/// <summary>
 	/// Player 6 moves from 10 to 9, the carrier (player 5 on 8) passes to it after the pass hint,
-	/// then player 5 challenges it, rolls and wins, and moves to 15 beside it.
+	/// then player 5 challenges it, rolls and wins, and moves to 16 beside it.
 	/// </summary>
 	const string MovePassDuel = "click Block(Clone)10\nclick Block(Clone)9\nwait 3\nclick Block(Clone)8\nwait 10\nclick Block(Clone)9\nwait 1\n"
-		+ "click Block(Clone)8\nwait 1\nclick Block(Clone)9\nwait 6\npress RollButton1\nwait 4\nclick Block(Clone)15\nwait 4";
+		+ "click Block(Clone)8\nwait 1\nclick Block(Clone)9\nwait 6\npress RollButton1\nwait 4\nclick Block(Clone)16\nwait 4";
 
 	[Fact]
 	public void TutorialTypesItsHintsAndGuidesTheLearnerToAGoalThenTheMenu()
@@ -31,7 +31,8 @@ public class TutorialTests
 		play.Do("wait 4");
 		play.Do(MovePassDuel);
 		Assert.Contains("Team 1 wins", play.Output);
-		play.Do("click Block(Clone)15\nwait 10\nclick Block(Clone)43\nwait 1\nclick Block(Clone)43\nclick Block(Clone)38\nwait 3\nclick Block(Clone)38\nwait 1\npress BallButtonTop\nwait 10\npress RollButton1\nwait 4");
+		play.Do("click Block(Clone)16\nwait 10\nclick Block(Clone)25\nwait 1\n" + SoccerTests.Walk(25, 33, 41, 40, 39, 46)
+			+ "\nclick Block(Clone)46\nwait 1\npress BallButtonTop\nwait 10\npress RollButton1\nwait 4");
 		Assert.True(SoccerTests.Shown("GoalMessage") && SoccerTests.Shown("ScoreB0") && !SoccerTests.Shown("ScoreA0"));
 		play.Do("wait 5.5");
 		Assert.Equal("Menu", Application.loadedLevelName);
@@ -42,8 +43,8 @@ public class TutorialTests
 	{
 		var play = Start();
 		play.Do(MovePassDuel);
-		Assert.Equal(5, SoccerTests.PlayerOn(15).PlayerId);
+		Assert.Equal(5, SoccerTests.PlayerOn(16).PlayerId);
 		Assert.Equal(6, SoccerTests.PlayerOn(9).PlayerId);
-		Assert.Same(SoccerTests.PlayerOn(15), SoccerTests.Carrier);
+		Assert.Same(SoccerTests.PlayerOn(16), SoccerTests.Carrier);
 	}
 }

@@ -31,7 +31,7 @@ public class WorldTests
 	public void HexWorldRaisesAndColoursItsBlocksFromTheHeightMap()
 	{
 		var blocks = World("hexworld", 0.75f * 0.8f * 0.34f, 3);
-		Assert.Equal(2500, blocks.Count);
+		Assert.Equal(2525, blocks.Count);
 		foreach (var b in blocks)
 		{
 			float height = b.Value < 128 ? 2 : 0.01f;
@@ -99,7 +99,7 @@ public class WorldTests
 		FlatHexPoint from = world.GetObjectPoint(Play.Find("Block(Clone)10")), to = world.GetObjectPoint(Play.Find("Block(Clone)34"));
 		List<Block> path = world.GeneratePath(from, to);
 		Assert.Equal(new[] { "Block(Clone)10", "Block(Clone)34" }, new[] { path.First().name, path.Last().name });
-		Assert.Equal(5, path.Count);
+		Assert.Equal(4, path.Count);
 		Assert.True(path.All(b => b.renderer.material.color == Color.blue));
 		manager.Move(path);
 		var reached = new List<Block> { path[0] };

@@ -7,8 +7,8 @@ namespace Gamelogic.Grids
 {
 	/// <summary>
 	/// A rectangle-shaped board of flat-topped hexes holding one value per cell.
-	/// Column x runs 0..width-1; in column x, y runs -floor(x/2)..height-1-floor(x/2).
-	/// Enumerates column by column, y ascending within a column.
+	/// A fat rectangle: column x runs 0..width-1; in column x, y runs -ceil(x/2)..height-1-floor(x/2),
+	/// so odd columns hold one cell more, at the bottom. Enumerates row by row: y ascending, then x.
 	/// </summary>
 	public class FlatHexGrid<T> : IEnumerable<FlatHexPoint>
 	{
@@ -30,11 +30,11 @@ namespace Gamelogic.Grids
 		{
 			this.width = width;
 			this.height = height;
-			cells = new T[width * height];
+			cells = new T[width * (height + 1)];
 		}
 
 		/// <summary>
-		/// A board of width columns with height cells each.
+		/// A board of width columns with height cells in even columns and height + 1 in odd ones.
 		/// </summary>
 		public static FlatHexGrid<T> FatRectangle(int width, int height)
 		{
@@ -52,8 +52,8 @@ namespace Gamelogic.Grids
 			if (point.X < 0 || point.X >= width)
 				return false;
 
-			int row = point.Y + point.X / 2;
-			return row >= 0 && row < height;
+			int row = point.Y + (point.X + 1) / 2;
+			return row >= 0 && row < height + point.X % 2;
 		}
 
 		/// <summary>
@@ -67,10 +67,13 @@ namespace Gamelogic.Grids
 
 		public IEnumerator<FlatHexPoint> GetEnumerator()
 		{
-			for (int x = 0; x < width; x++)
+			for (int y = -width; y < height; y++)
 			{
-				for (int row = 0; row < height; row++)
-					yield return new FlatHexPoint(x, row - x / 2);
+				for (int x = 0; x < width; x++)
+				{
+					if (Contains(new FlatHexPoint(x, y)))
+						yield return new FlatHexPoint(x, y);
+				}
 			}
 		}
 
@@ -84,7 +87,7 @@ namespace Gamelogic.Grids
 			if (!Contains(point))
 				throw new ArgumentOutOfRangeException("point", "Point " + point + " is not in the grid.");
 
-			return point.X * height + point.Y + point.X / 2;
+			return point.X * (height + 1) + point.Y + (point.X + 1) / 2;
 		}
 	}
 }
