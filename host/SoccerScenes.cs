@@ -25,9 +25,9 @@ public static partial class Scenes
 		Set(menu, "mainMenu", main);
 		Set(menu, "squadMenu", squad);
 		Set(menu, "helpMenu", help);
-		Set(menu, "helpMenuS1", Make("HelpS1", help));
-		Set(menu, "helpMenuS2", Make("HelpS2", help, false));
-		Set(menu, "helpMenuS3", Make("HelpS3", help, false));
+		Set(menu, "helpMenuS1", Sprite("HelpS1", help, "HelpS1").gameObject);
+		Set(menu, "helpMenuS2", Sprite("HelpS2", help, "HelpS2", false).gameObject);
+		Set(menu, "helpMenuS3", Sprite("HelpS3", help, "HelpS3", false).gameObject);
 		Set(menu, "localSquadTexture", local);
 		Set(menu, "visitorSquadTexture", visitor);
 		foreach (var name in new[] { "ShowSingleSquadMenu", "ShowVersusSquadMenu", "ShowHelp", "Rate", "ShowMoreGames" })

@@ -413,6 +413,7 @@ public class SoccerGame : PrisaFen.Game
     {
         Debug.Log("Play: Enter");
         currentSelectedPlayer = null;
+		hudManager.DesactivateAllShotButton();
 
 		// A turn ends after MaxMove actions. The count is cleared and play passes to the other
 		// team, so with MaxMove at 4 each team gets four actions. ShotGameResult sets the count to
@@ -644,7 +645,8 @@ public class SoccerGame : PrisaFen.Game
 				{
 					var c = currentSelectedPlayer.cellSelections[i];
 					// Cells already visited are skipped so the computer does not bounce between
-					// the same two cells. The list is cleared only after it passes the ball.
+					// the same two cells. The list is cleared after it passes the ball, or when no
+					// unvisited cell is left.
 					if(currentSelectedPlayer.VisitedCells.Contains(c))
 						continue;
 
@@ -711,6 +713,11 @@ public class SoccerGame : PrisaFen.Game
 				currentSelectedPlayer.teamCellSelections = null;
 				state = State.PlayGame;
 
+			}
+			else
+			{
+				currentSelectedPlayer.ClearAllVisitedCell();
+				state = State.PlayGame;
 			}
 		}
 	}
@@ -975,7 +982,7 @@ public class SoccerGame : PrisaFen.Game
 		if (currentAction == EPlayerAction.VERSUS)
 		{
 			// The computer picks a random neighbour after a won duel. A large range is folded down
-			// with modulo, which needs cellSelections to be non-empty.
+			// with modulo; WinVersusGame has already handled an empty cellSelections.
 			var idx = Random.Range(0, 512184) % currentSelectedPlayer.cellSelections.Count;
 			var cell = currentSelectedPlayer.cellSelections[idx];
 			if ((currentSelectedPlayer.cellSelections != null) &&
@@ -995,6 +1002,9 @@ public class SoccerGame : PrisaFen.Game
 
         while (state == State.WinVersusGame)
         {
+			// With no free cell beside the carrier, the winner takes the ball where it stands.
+			if (currentAction == EPlayerAction.VERSUS && currentSelectedPlayer.cellSelections.Count == 0)
+				StartCoroutine(PlayerWinVersus(currentSelectedPlayer.PlayerCell, 0));
 			winVersusGame[currentTeam]();
             yield return 0;
         }

@@ -35,7 +35,7 @@ public class Play
 	}
 }
 
-public static class Dice
+public static class DiceSeed
 {
 	/// <summary>Seeds the engine so that the next two dice rolls, in roll order, satisfy want.</summary>
 	public static void Next(System.Func<int, int, bool> want)

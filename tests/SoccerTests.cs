@@ -32,8 +32,8 @@ public class SoccerTests
 		typeof(MainMenu).GetField("isChartboostStarted", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		var play = new Play("soccer");
 		Assert.Contains("Chartboost: init", play.Output);
-		play.Do("press ShowHelpS2\npress ShowHelpS3");
-		Assert.True(Shown("HelpS3") && !Shown("HelpS2"));
+		string help = play.Do("press ShowHelpS2\npress ShowHelpS3\nscreen");
+		Assert.True(help.Contains("HelpS3: sprite HelpS3") && !help.Contains("HelpS2: sprite"));
 		play.Do("press ShowSingleSquadMenu");
 		Assert.True(Shown("SquadPanel") && !Shown("MainPanel") && !Shown("HelpPanel"));
 		Assert.False(SoccerGame.versus);
@@ -128,7 +128,7 @@ public class SoccerTests
 	{
 		var play = Match(true);
 		play.Do(FourMoves + "\n" + Walk(14, 15) + "\nclick Block(Clone)15\nclick Block(Clone)8\nwait 5.5");
-		Dice.Next(dice);
+		DiceSeed.Next(dice);
 		play.Do("press RollButton0\npress RollButton1\nwait 4");
 		return play;
 	}
@@ -152,17 +152,17 @@ public class SoccerTests
 		Assert.True(Shown("ShotA1") && !Shown("ShotA2"));
 	}
 
-	/// <summary>
-	/// Pass to player 7 on cell 25 and walk it to the shot cell 46 over two turns (team 0 moves player 1
-	/// between them), then shoot; team 0 rolls first.
-	/// </summary>
+	/// <summary>Pass to player 7 on cell 25 and walk it to the shot cell 46 over two turns (team 0 moves player 1 between them).</summary>
+	static readonly string ToShotCell = "click Block(Clone)8\nclick Block(Clone)25\nwait 1\n" + Walk(25, 33, 41, 40) + "\n" + Walk(30, 31, 30, 31, 30) + "\n" + Walk(40, 39, 46);
+
+	/// <summary>Walk the carrier to the shot cell 46 and shoot; team 0 rolls first.</summary>
 	static Play Shot(System.Func<int, int, bool> dice)
 	{
 		var play = Match(true);
-		play.Do("click Block(Clone)8\nclick Block(Clone)25\nwait 1\n" + Walk(25, 33, 41, 40) + "\n" + Walk(30, 31, 30, 31, 30) + "\n" + Walk(40, 39, 46) + "\nclick Block(Clone)46");
+		play.Do(ToShotCell + "\nclick Block(Clone)46");
 		Assert.True(Play.Find("BallButtonTop").collider.enabled && Shown("Blink"));
 		play.Do("press BallButtonTop\nwait 4");
-		Dice.Next(dice);
+		DiceSeed.Next(dice);
 		play.Do("press RollButton0\npress RollButton1\nwait 4");
 		return play;
 	}
@@ -192,11 +192,46 @@ public class SoccerTests
 	}
 
 	[Fact]
+	public void CarrierMovedOffItsShotCellCannotShoot()
+	{
+		var play = Match(true);
+		play.Do(ToShotCell + "\nclick Block(Clone)46\nclick Block(Clone)39\nwait 3");
+		Assert.False(Play.Find("BallButtonTop").collider.enabled);
+		Assert.DoesNotContain("Shot: Enter", play.Do("press BallButtonTop\nwait 4"));
+	}
+
+	[Fact]
+	public void WonDuelBesideABoxedInCarrierGivesTheWinnerTheBallWhereItStands()
+	{
+		var play = Match(true);
+		// The carrier steps into the corner cell 2; red players fill 3 and 8, and blue player 0 comes to 7.
+		play.Do(Walk(8, 2) + "\n" + Walk(10, 9, 3) + "\n" + Walk(25, 16) + "\n" + Walk(14, 7) + "\n" + Walk(30, 31, 30, 31)
+			+ "\n" + Walk(16, 8) + "\n" + Walk(43, 44, 43, 44) + "\nclick Block(Clone)7\nclick Block(Clone)2\nwait 5.5");
+		DiceSeed.Next((team0, team1) => team0 > team1);
+		play.Do("press RollButton0\npress RollButton1\nwait 4");
+		Assert.Contains("Team 0 wins", play.Output);
+		Assert.Equal(0, Carrier.PlayerId);
+		Assert.Equal(0, PlayerOn(7).PlayerId);
+		Assert.True(Shown("ShotA2") && !Shown("ShotA3"));
+	}
+
+	[Fact]
+	public void ComputerPlaysOnWhenItsPlayerHasVisitedAllItsFreeCells()
+	{
+		var play = Match(false);
+		Player player0 = PlayerOn(14);
+		foreach (int i in new[] { 6, 7, 13, 15, 22, 23 })
+			player0.AddVisitedCell(Play.Find("Block(Clone)" + i).GetComponent<CellSelection>());
+		play.Do(FourMoves + "\nwait 20");
+		Assert.Null(PlayerOn(14));
+	}
+
+	[Fact]
 	public void ComputerTeamDuelsTakesTheBallAndShoots()
 	{
 		var play = Match(false);
 		play.Do(FourMoves);
-		Dice.Next((computer, human) => computer > human);
+		DiceSeed.Next((computer, human) => computer > human);
 		play.Do("wait 20\npress RollButton1\nwait 4");
 		Assert.Contains("Team 0 wins", play.Output);
 		play.Do("wait 10");
