@@ -10,7 +10,8 @@ public partial class FlickGame {
 
 	/// <summary>
 	/// Turns a swipe (screen points, first to last) into the ball's force and torque. Up the screen
-	/// is toward the goal (negative z) with a tenth of it as lift, and across the screen is sideways.
+	/// is toward the goal (negative z) with a lift that grows with its square over the screen's
+	/// height, so short swipes fly flat and long ones steep, and across the screen is sideways.
 	/// The torque spins the ball about the vertical by how far the swipe's middle bends from the
 	/// straight line.
 	/// </summary>
@@ -18,7 +19,7 @@ public partial class FlickGame {
 		Vector3 first = points[0];
 		Vector3 last = points[points.Count - 1];
 		Vector3 swipe = last - first;
-		force = new Vector3(swipe.x, swipe.y * 0.1f, -swipe.y) * forcePerPixel;
+		force = new Vector3(swipe.x, swipe.y * swipe.y / Screen.height, -swipe.y) * forcePerPixel;
 
 		Vector3 bend = points[points.Count / 2] - (first + last) * 0.5f;
 		torque = Vector3.up * -bend.x;

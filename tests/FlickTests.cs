@@ -3,8 +3,8 @@ using Xunit;
 
 public class FlickTests
 {
-	// A 300-pixel swipe straight up scores over the keeper; one as far to the right goes out.
-	const string Goal = "swipe 400 100 400 400\nwait 3.5\n";
+	// A 120-pixel swipe straight up scores over the keeper; a 300-pixel one as far right goes out.
+	const string Goal = "swipe 400 100 400 220\nwait 3.5\n";
 	const string Miss = "swipe 400 100 700 400\nwait 3.5\n";
 
 	static Play Start(string mode)
@@ -46,7 +46,7 @@ public class FlickTests
 	public void TimeAttackScoresAfterThreeSecondsAndEndsAfterSixty()
 	{
 		var play = Start("LoadTimeAttackMode");
-		string shot = play.Do("swipe 400 100 400 400\nwait 2\nscreen");
+		string shot = play.Do("swipe 400 100 400 220\nwait 2\nscreen");
 		Assert.Contains("Ball: Goal", shot);
 		Assert.Contains("Score: \"0\"", shot);
 		Assert.Contains("Score: \"1\"", play.Do("wait 1.5\nscreen"));
@@ -59,6 +59,18 @@ public class FlickTests
 		Assert.DoesNotContain("End: Enter", play.Do("wait 57"));
 		Assert.Contains("End: Enter", play.Do("wait 2"));
 		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ALongSteepSwipeMakesTheKeeperCatchHighAndClearsTheBar()
+	{
+		var play = Start("LoadTimeAttackMode");
+		string shot = play.Do("swipe 400 100 400 400\nwait 0.2");
+		Assert.Equal("high_catch 1", Play.One<KeeperLegacy>().animation.playing);
+		shot += play.Do("wait 3.3\nscreen");
+		Assert.Contains("Ball: Out", shot);
+		Assert.DoesNotContain("Ball hits", shot);
+		Assert.Contains("KeeperScore: \"1\"", shot);
 	}
 
 	[Fact]
@@ -90,8 +102,8 @@ public class FlickTests
 		float level = Play.One<LevelJauge>().GetLevel();
 		Assert.InRange(level, 0.3f, 0.7f);
 		Assert.Contains("Ball shot: " + new Vector3(0, 350f + level * 650f, 0), tap);
-		string shot = play.Do("wait 0.8\nswipe 400 100 400 400\nwait 3.5\nscreen");
-		Assert.Contains("Ball shot: (0.0, 900.0, -9000.0)", shot);
+		string shot = play.Do("wait 0.8\nswipe 400 100 400 240\nwait 3.5\nscreen");
+		Assert.Contains("Ball shot: (0.0, 980.0, -4200.0)", shot);
 		Assert.Contains("Ball: Goal", shot);
 		Assert.Contains("Shots: \"4\"", shot);
 
@@ -132,10 +144,10 @@ public class FlickTests
 	{
 		var play = Start("LoadTimeAttackMode");
 		Assert.DoesNotContain("Ball shot", play.Do("swipe 400 400 400 100"));
-		// 30 right and 20 up: (150, 10, -100) per pixel force, z clamped to -650, then times 6.
-		Assert.Contains("Ball shot: (900.0, 60.0, -3900.0)", play.Do("swipe 400 300 430 320\nwait 3.5"));
+		// 30 right and 20 up: (150, 3.3, -100) per pixel force, z clamped to -650, then times 6.
+		Assert.Contains("Ball shot: (900.0, 20.0, -3900.0)", play.Do("swipe 400 300 430 320\nwait 3.5"));
 		// 800 up: z -4000 clamped to -3500.
-		Assert.Contains("Ball shot: (0.0, 2400.0, -21000.0)", play.Do("swipe 400 0 400 800"));
+		Assert.Contains("Ball shot: (0.0, 32000.0, -21000.0)", play.Do("swipe 400 0 400 800"));
 	}
 
 	[Fact]
