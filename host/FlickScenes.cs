@@ -63,7 +63,7 @@ public static partial class Scenes
 		Add<Renderer>(ball);
 
 		Box("Field", "Field", false, new Vector3(0, -0.5f, -100), new Vector3(400, 1, 400));
-		Box("GoalMouth", "Goal", true, new Vector3(0, 2.5f, -43), new Vector3(14, 5, 6));
+		Box("GoalMouth", "Goal", true, new Vector3(0, 2.5f, -44), new Vector3(14, 5, 6));
 		Box("LeftPost", "Untagged", false, new Vector3(-7.25f, 2.75f, -40.25f), new Vector3(0.5f, 5.5f, 0.5f));
 		Box("RightPost", "Untagged", false, new Vector3(7.25f, 2.75f, -40.25f), new Vector3(0.5f, 5.5f, 0.5f));
 		Box("Crossbar", "Untagged", false, new Vector3(0, 5.25f, -40.25f), new Vector3(15, 0.5f, 0.5f));

@@ -74,6 +74,14 @@ public class FlickTests
 	}
 
 	[Fact]
+	public void APostReboundIsNoGoal()
+	{
+		string shot = Start("LoadTimeAttackMode").Do("swipe 400 100 424 220\nwait 3.5\nscreen");
+		Assert.Contains("Ball hits RightPost", shot);
+		Assert.Contains("KeeperScore: \"1\"", shot);
+	}
+
+	[Fact]
 	public void KickAttackGivesAShotForAGoalTakesOneForAMissAndEndsAtNone()
 	{
 		var play = Start("LoadKickAttackMode");
