@@ -73,7 +73,7 @@ public class BallInput : MonoBehaviour {
 			if(OnFinishTap != null) {
 				OnFinishTap();
 			}
-		} else if(canShoot) {
+		} else if(!isTap && canShoot) {
 			canShoot = false;
 			canTap = false;
 			Debug.Log("Swipe: " + points[0] + " to " + points[points.Count - 1]);

@@ -124,6 +124,13 @@ public class FlickTests
 	}
 
 	[Fact]
+	public void ASecondTapInTheAirDoesNotStopTheSwipeAfterIt()
+	{
+		var play = Start("LoadDoubleKickMode");
+		Assert.Contains("Ball shot: (0.0, 980.0, -4200.0)", play.Do("click 400 300\nwait 0.2\nclick 400 300\nwait 0.2\nswipe 400 100 400 240"));
+	}
+
+	[Fact]
 	public void GameButtonsPauseWarnToggleSoundAndKeyRResets()
 	{
 		var play = Start("LoadDoubleKickMode");
