@@ -155,6 +155,13 @@ public class FlickTests
 	}
 
 	[Fact]
+	public void ASwipeDuringTheWarningFliesAfterButtonX()
+	{
+		var play = Start("LoadTimeAttackMode");
+		Assert.Contains("Ball: Goal", play.Do("press ButtonMenu\n" + Goal + "press ButtonX\nwait 3.5"));
+	}
+
+	[Fact]
 	public void SwipeForceFollowsTheSwipeAndIsClampedOnlyWhenUpward()
 	{
 		var play = Start("LoadTimeAttackMode");

@@ -84,7 +84,8 @@ namespace UnityEngine
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
-			Physics.Step(Time.deltaTime);
+			if (Time.deltaTime > 0)
+				Physics.Step(Time.deltaTime);
 			var list = behaviours.Where(b => b.isActiveAndEnabled).ToList();
 			foreach (var b in list.Where(b => !b.started))
 			{
