@@ -57,13 +57,10 @@ public class WorldTests
 	public void KeeperClicksStepTheRegion()
 	{
 		var play = new Play("keeper");
-		var regions = new List<int>();
+		var shown = new List<string>();
 		for (int i = 0; i < 7; i++)
-		{
-			play.Do("click 400 300");
-			regions.Add(Play.One<Animator>().GetInteger("Region"));
-		}
-		Assert.Equal(new List<int> { 1, 0, -1, -2, -3, -4, 0 }, regions);
+			shown.Add(play.Do("click 400 300\nscreen"));
+		Assert.Equal(new[] { 1, 0, -1, -2, -3, -4, 0 }.Select(r => "screen:\n  Keeper: animator Region " + r + "\n"), shown);
 	}
 
 	[Fact]

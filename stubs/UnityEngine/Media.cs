@@ -135,7 +135,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		Dictionary<string, int> integers = new Dictionary<string, int>();
+		public readonly Dictionary<string, int> integers = new Dictionary<string, int>();
 		public void SetInteger(string name, int value) { integers[name] = value; }
 		public int GetInteger(string name) { int v; integers.TryGetValue(name, out v); return v; }
 	}
