@@ -48,8 +48,8 @@ public class FlickTests
 		var play = Start("LoadTimeAttackMode");
 		string shot = play.Do("swipe 400 100 400 220\nwait 2\nscreen");
 		Assert.Contains("Ball: Goal", shot);
-		Assert.Contains("Score: \"0\"", shot);
-		Assert.Contains("Score: \"1\"", play.Do("wait 1.5\nscreen"));
+		Assert.Contains(" Score: \"0\"", shot);
+		Assert.Contains(" Score: \"1\"", play.Do("wait 1.5\nscreen"));
 		shot = play.Do("swipe 400 100 700 400\nwait 0.5");
 		Assert.Equal("long_right_catch 1", Play.One<KeeperLegacy>().animation.playing);
 		shot += play.Do("wait 3\nscreen");
@@ -98,7 +98,7 @@ public class FlickTests
 		var play = Start("LoadKickAttackMode");
 		Play.One<KickAttack>().shots = 5;
 		string screen = play.Do(Goal + "screen");
-		Assert.Contains("Score: \"1\"", screen);
+		Assert.Contains(" Score: \"1\"", screen);
 		Assert.Contains("Shots: \"5\"", screen);
 	}
 
