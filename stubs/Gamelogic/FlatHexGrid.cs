@@ -67,7 +67,7 @@ namespace Gamelogic.Grids
 
 		public IEnumerator<FlatHexPoint> GetEnumerator()
 		{
-			for (int y = -width; y < height; y++)
+			for (int y = -(width / 2); y < height; y++)
 			{
 				for (int x = 0; x < width; x++)
 				{
