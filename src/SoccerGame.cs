@@ -523,6 +523,8 @@ public class SoccerGame : PrisaFen.Game
 		// Setting the action to NONE stops the per-frame action handler from starting a second
 		// move during the delay.
 		currentAction = EPlayerAction.NONE;
+		// The ball button goes off as the carrier leaves its shot cell.
+		hudManager.DesactivateAllShotButton();
 
 		yield return new WaitForSeconds(time);
 
@@ -545,6 +547,9 @@ public class SoccerGame : PrisaFen.Game
 
 	IEnumerator PlayerVersusEnter(float time)
 	{
+		// As in PlayerMove, no other action starts during the challenge's delay.
+		currentAction = EPlayerAction.NONE;
+
 		yield return new WaitForSeconds(time);
 
 		teamFinishRolling[0] = false;

@@ -123,11 +123,11 @@ public class SoccerTests
 		Assert.False(Shown("ShotB3"));
 	}
 
-	/// <summary>Team 0's player 0 steps from cell 14 to 15 and challenges the carrier on cell 8; team 0 rolls first.</summary>
-	static Play Duel(System.Func<int, int, bool> dice)
+	/// <summary>Team 0's player 0 steps from cell 14 to 15 and challenges the carrier on cell 8, then plays the given commands; team 0 rolls first.</summary>
+	static Play Duel(System.Func<int, int, bool> dice, string duringChallenge = "")
 	{
 		var play = Match(true);
-		play.Do(FourMoves + "\n" + Walk(14, 15) + "\nclick Block(Clone)15\nclick Block(Clone)8\nwait 5.5");
+		play.Do(FourMoves + "\n" + Walk(14, 15) + "\nclick Block(Clone)15\nclick Block(Clone)8\n" + duringChallenge + "wait 5.5");
 		DiceSeed.Next(dice);
 		play.Do("press RollButton0\npress RollButton1\nwait 4");
 		return play;
@@ -141,6 +141,14 @@ public class SoccerTests
 		play.Do("click Block(Clone)9\nwait 4");
 		Assert.Equal(0, PlayerOn(9).PlayerId);
 		Assert.Equal(0, Carrier.PlayerId);
+	}
+
+	[Fact]
+	public void ClickDuringTheChallengeStartsNothingAndTheDuelIsDecided()
+	{
+		var play = Duel((team0, team1) => team0 > team1, "wait 1\nclick Block(Clone)16\n");
+		Assert.Equal(0, PlayerOn(15).PlayerId);
+		Assert.Contains("Team 0 wins", play.Output);
 	}
 
 	[Fact]
@@ -197,6 +205,14 @@ public class SoccerTests
 		var play = Match(true);
 		play.Do(ToShotCell + "\nclick Block(Clone)46\nclick Block(Clone)39\nwait 3");
 		Assert.False(Play.Find("BallButtonTop").collider.enabled);
+		Assert.DoesNotContain("Shot: Enter", play.Do("press BallButtonTop\nwait 4"));
+	}
+
+	[Fact]
+	public void BallButtonPressedWhileTheCarrierWalksOffItsShotCellStartsNoShot()
+	{
+		var play = Match(true);
+		play.Do(ToShotCell + "\nclick Block(Clone)46\nclick Block(Clone)39\nwait 1");
 		Assert.DoesNotContain("Shot: Enter", play.Do("press BallButtonTop\nwait 4"));
 	}
 
