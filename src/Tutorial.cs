@@ -366,6 +366,7 @@ public class Tutorial : Game
 	{
 		Debug.Log("Play: Enter");
 		currentSelectedPlayer = null;
+		hudManager.DesactivateAllShotButton();
 		// Resets the action count only when exactly one action was used, so the remaining-action
 		// display restarts at three in that case alone.
 		if(playerActionCount == 1)
@@ -462,6 +463,8 @@ public class Tutorial : Game
 	IEnumerator PlayerMove(CellSelection cell, float time)
 	{
 		currentAction = EPlayerAction.NONE;
+		// The ball button goes off as the carrier leaves its shot cell.
+		hudManager.DesactivateAllShotButton();
 		yield return new WaitForSeconds(time);
 		int layerMask = 1 << 8;
 		// Clears the old cell's content before moving so the grid never lists the player in two
@@ -481,6 +484,8 @@ public class Tutorial : Game
 	
 	IEnumerator PlayerVersusEnter(float time)
 	{
+		// As in PlayerMove, no other action starts during the challenge's delay.
+		currentAction = EPlayerAction.NONE;
 		yield return new WaitForSeconds(time);
 		teamFinishRolling[MenuManager.TEAM1] = false;
 		teamFinishRolling[MenuManager.TEAM2] = false;
@@ -742,6 +747,9 @@ public class Tutorial : Game
 		Debug.Log("WinVersusGame: Enter");
 		while(state == State.WinVersusGame)
 		{
+			// With no free cell beside the carrier, the winner takes the ball where it stands.
+			if(currentAction == EPlayerAction.VERSUS && currentSelectedPlayer.cellSelections.Count == 0)
+				StartCoroutine(PlayerWinVersus(currentSelectedPlayer.PlayerCell, 0));
 			// Indexes a delegate list by team; it must hold an entry per team before this state is
 			// reached.
 			winVersusGame[currentTeam]();

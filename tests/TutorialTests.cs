@@ -15,8 +15,9 @@ public class TutorialTests
 	/// Player 6 moves from 10 to 9, the carrier (player 5 on 8) passes to it after the pass hint,
 	/// then player 5 challenges it, rolls and wins, and moves to 16 beside it.
 	/// </summary>
-	const string MovePassDuel = "click Block(Clone)10\nclick Block(Clone)9\nwait 3\nclick Block(Clone)8\nwait 10\nclick Block(Clone)9\nwait 1\n"
-		+ "click Block(Clone)8\nwait 1\nclick Block(Clone)9\nwait 6\npress RollButton1\nwait 4\nclick Block(Clone)16\nwait 4";
+	const string MovePassChallenge = "click Block(Clone)10\nclick Block(Clone)9\nwait 3\nclick Block(Clone)8\nwait 10\nclick Block(Clone)9\nwait 1\n"
+		+ "click Block(Clone)8\nwait 1\nclick Block(Clone)9\n";
+	const string MovePassDuel = MovePassChallenge + "wait 6\npress RollButton1\nwait 4\nclick Block(Clone)16\nwait 4";
 
 	[Fact]
 	public void TutorialTypesItsHintsAndGuidesTheLearnerToAGoalThenTheMenu()
@@ -46,5 +47,37 @@ public class TutorialTests
 		Assert.Equal(5, SoccerTests.PlayerOn(16).PlayerId);
 		Assert.Equal(6, SoccerTests.PlayerOn(9).PlayerId);
 		Assert.Same(SoccerTests.PlayerOn(16), SoccerTests.Carrier);
+	}
+
+	[Fact]
+	public void ClickDuringTheChallengeStartsNothingAndTheDuelIsDecided()
+	{
+		var play = Start();
+		play.Do(MovePassChallenge + "wait 0.5\nclick Block(Clone)15\nwait 6\npress RollButton1\nwait 4");
+		Assert.Contains("Team 1 wins", play.Output);
+		Assert.Equal(5, SoccerTests.PlayerOn(8).PlayerId);
+		Assert.Equal(6, SoccerTests.PlayerOn(9).PlayerId);
+	}
+
+	[Fact]
+	public void BallButtonIsRefusedOnceTheCarrierWalksOffItsShotCellOrPasses()
+	{
+		var play = Start();
+		play.Do("click Block(Clone)8\nwait 10\nclick Block(Clone)43\nwait 1\n" + SoccerTests.Walk(43, 50, 55, 54, 53, 52)
+			+ "\nclick Block(Clone)52\nwait 6\nclick Block(Clone)53\nwait 0.5\npress BallButtonTop\nwait 3\n" + SoccerTests.Walk(53, 52)
+			+ "\nclick Block(Clone)52\nwait 6\nclick Block(Clone)27\nwait 1\npress BallButtonTop\nwait 3");
+		Assert.DoesNotContain("Shot: Enter", play.Output);
+		Assert.Same(SoccerTests.PlayerOn(27), SoccerTests.Carrier);
+	}
+
+	[Fact]
+	public void WonDuelBesideABoxedInCarrierTakesTheBallWhereTheWinnerStands()
+	{
+		var play = Start();
+		play.Do("click Block(Clone)8\nwait 10\nclick Block(Clone)10\nwait 1\n" + SoccerTests.Walk(10, 4, 0) + "\n" + SoccerTests.Walk(8, 3)
+			+ "\n" + SoccerTests.Walk(27, 18, 10, 4, 1) + "\n" + SoccerTests.Walk(25, 16, 9, 4)
+			+ "\nclick Block(Clone)3\nwait 1\nclick Block(Clone)0\nwait 6\npress RollButton1\nwait 4");
+		Assert.Contains("Team 1 wins", play.Output);
+		Assert.Same(SoccerTests.PlayerOn(3), SoccerTests.Carrier);
 	}
 }
