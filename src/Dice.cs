@@ -48,7 +48,7 @@ public class Dice : MonoBehaviour
 
             indexSprite++;
 
-            if (indexSprite == 6)
+            if (indexSprite == 7)
                 indexSprite = 1;
             sprite.spriteName = "Dice" + indexSprite;
         }

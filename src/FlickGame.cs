@@ -193,7 +193,7 @@ public partial class FlickGame : PrisaFen.Game {
 		if(!isGoal) {
 			goalMessage.Play();
 		}
-		crowdSound.audio.volume = 0.1f;
+		crowdSound.audio.volume = stSoundOn ? 0.1f : 0;
 		isGoal = true;
 		if(!stDoubleKick) {
 			ballInput.ActivateShoot();
@@ -273,10 +273,12 @@ public partial class FlickGame : PrisaFen.Game {
 			if(sliderUpButton.IsOpen) {
 				ball.Pause();
 				ballInput.Pause();		
+				state = State.PauseGame;
 				Debug.Log("Pause");			
 			} else {
 				ball.UnPause();
 				ballInput.UnPause();
+				state = State.PlayGame;
 				Debug.Log("UnPause");
 			}
 		} else if(t.item.name == "ButtonMenu") {
@@ -421,11 +423,14 @@ public partial class FlickGame : PrisaFen.Game {
 			ballInput.ActivateTap();				
 		}
 		canJungling = true;
-		// The state is set before NextState so that the PlayGame coroutine is the one started.
-		state = State.PlayGame;
+		// The state is set before NextState so that the PlayGame coroutine is the one started, or
+		// PauseGame while the slide-up pause panel is open.
+		if(state != State.PauseGame) {
+			state = State.PlayGame;
+		}
 		isGoal = false;
 		isWaitingResultGame = false;
-		crowdSound.audio.volume = 0.5f;
+		crowdSound.audio.volume = stSoundOn ? 0.5f : 0;
 		Debug.Log("WaitingResultGame: Exit");
 		NextState();
 	}

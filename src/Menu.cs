@@ -63,7 +63,9 @@ public class Menu : MonoBehaviour {
 	void Start() {
 		for(int i = 0; i < audioSources.Count; i++) {
 			soundVolumes.Add(audioSources[i].volume);
+			audioSources[i].volume = (FlickGame.stSoundOn ? soundVolumes[i] : 0);
 		}
+		banSprite.gameObject.SetActive(!FlickGame.stSoundOn);
 	}
 
 	void Update() {

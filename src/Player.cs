@@ -284,8 +284,9 @@ public class Player : MonoBehaviour
 	public void ReInit()
 	{
 		state = State.BeginGame;
+		this.tweenPosition.enabled = false;
 		// Unlike Move, this fires no OnDestination and drops any path in progress by forcing
-		// BeginGame.
+		// BeginGame and stopping the tween.
 		this.playerCell.Player = null;
 		this.playerCell = this.initialCell;
 		this.playerCell.Player = this;

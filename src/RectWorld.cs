@@ -31,6 +31,7 @@ public class RectWorld : GLMonoBehaviour
 		foreach (var p in grid)
 		{
 			var newBlock = Instantiate(blockPrefab);
+			newBlock.transform.parent = gridRoot.transform;
 			newBlock.transform.rotation = Quaternion.Euler(new Vector3(90f, 90f, 90f));
 			newBlock.transform.localPosition = map[p];
 			

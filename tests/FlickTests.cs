@@ -33,6 +33,13 @@ public class FlickTests
 		Assert.Contains("SoundBan: sprite Ban", game);
 		Assert.Contains("TimeBar", game);
 		Assert.DoesNotContain("LevelJauge", game);
+		play.Do("swipe 400 100 400 220\nwait 2");
+		Assert.Equal(0, Play.Find("CrowdSound").audio.volume);
+		play.Do("wait 1.5");
+		Assert.Equal(0, Play.Find("CrowdSound").audio.volume);
+		play.Do("press ButtonMenu\npress ButtonOK\nwait 0.1");
+		Assert.Contains("SoundBan: sprite Ban", play.Do("screen"));
+		Assert.Equal(0, Play.Find("Music").audio.volume);
 
 		game = Start("LoadKickAttackMode").Do("screen");
 		Assert.Contains("Shots: \"3\"", game);
@@ -56,6 +63,8 @@ public class FlickTests
 		Assert.Contains("Ball: Out", shot);
 		Assert.Contains("KeeperScore: \"1\"", shot);
 		Assert.Contains("TimeBar: sprite TimeBar filled 0.9", shot);
+		play.Do("press ButtonUp\nwait 10");
+		Assert.Contains("TimeBar: sprite TimeBar filled 0.9", play.Do("press ButtonUp\nscreen"));
 		Assert.DoesNotContain("End: Enter", play.Do("wait 57"));
 		Assert.Contains("End: Enter", play.Do("wait 2"));
 		Assert.Equal("Menu", Application.loadedLevelName);

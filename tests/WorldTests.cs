@@ -51,6 +51,8 @@ public class WorldTests
 			Assert.Equal(new Vector3(0.25f, 0.25f, -height), b.Key.transform.localScale);
 			Assert.Equal(ExampleUtils.Blend(height, ExampleUtils.colors[0], ExampleUtils.colors[1]), b.Key.renderer.material.color);
 		}
+		Play.Find("GridRoot").SetActive(false);
+		Assert.DoesNotContain(blocks, b => b.Key.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
