@@ -65,7 +65,7 @@ public class PlayerManager : ModuleManager {
 		Teams.Add(new List<Player>());
 		foreach (CellSelection cell in cellPositions) 
 		{
-			Player player = (Player)Instantiate(prefabPlayer);
+			Player player = Instantiate(prefabPlayer);
 			player.transform.parent = this.transform;
 			player.transform.position = cell.transform.position;
 			// PlayerId is the global index into Players, while PlayerTeamId below is the index

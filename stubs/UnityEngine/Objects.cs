@@ -25,8 +25,6 @@ namespace UnityEngine
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static Object Instantiate(Object original) { return Instantiate<Object>(original); }
-
 		/// <summary>
 		/// Clones the whole hierarchy of the original, names the root "X(Clone)", and points the
 		/// clone's references into the original's hierarchy at the clone's own objects.
