@@ -72,24 +72,24 @@ public class SoccerGame : PrisaFen.Game
 	protected override void Initialize()
 	{
 		// Initialize observer: Players
-		var observer = new PrisaFen.ObserverNotification();
-		observer.observer = this;
-		observer.notification += PlayersNotifictaion;
-		playerManager.Register(observer);
+		var playersObserver = new PrisaFen.ObserverNotification();
+		playersObserver.observer = this;
+		playersObserver.notification += PlayersNotifictaion;
+		playerManager.Register(playersObserver);
 		playerManager.Initialize();
 
 		// Initialize observer: Grid
-		var observerth = new PrisaFen.ObserverNotification();
-		observerth.observer = this;
-		observerth.notification += GridNotifictaion;
-		aYHexWorld.Register(observerth);
+		var gridObserver = new PrisaFen.ObserverNotification();
+		gridObserver.observer = this;
+		gridObserver.notification += GridNotifictaion;
+		aYHexWorld.Register(gridObserver);
 		aYHexWorld.Initialize();
 
 		// Initialize observer: HUD
-		var observers = new PrisaFen.ObserverNotification();
-		observers.observer = this;
-		observers.notification += HudNotifictaion;
-		hudManager.Register(observers);
+		var hudObserver = new PrisaFen.ObserverNotification();
+		hudObserver.observer = this;
+		hudObserver.notification += HudNotifictaion;
+		hudManager.Register(hudObserver);
 		hudManager.Initialize();
 
 
@@ -199,18 +199,17 @@ public class SoccerGame : PrisaFen.Game
 			}
 		}
 		
-		var param0 = param as HudDiceNotifications;
-		if (param0 != null)
+		var diceParam = param as HudDiceNotifications;
+		if (diceParam != null)
 		{
-			// param0.team must be 0 or 1. Any other value goes outside the two-element lists.
-			teamFinishRolling[param0.team] = true;
-			teamDiceValues[param0.team] = param0.value;
+			// diceParam.team must be 0 or 1. Any other value goes outside the two-element lists.
+			teamFinishRolling[diceParam.team] = true;
+			teamDiceValues[diceParam.team] = diceParam.value;
 		}
 	}
 
 	private void GridNotifictaion(PrisaFen.INotificationParam param)
 	{
-		var param0 = param as GridCellNotifications;
 	}
 
     private void OnDestinationPlayer(Player p)
@@ -574,19 +573,18 @@ public class SoccerGame : PrisaFen.Game
 			var plBall = playerManager.SelectPlayer(currentTeam);
 			if (cell != null)
 			{
-				var dir1 = currentSelectedPlayer.PlayerCell.transform.position;
-				var dir = (cell.transform.position - dir1).normalized;
+				var originLocPoint = currentSelectedPlayer.PlayerCell.transform.position;
 				// Clicking the ball carrier's cell starts a duel rather than a move. The red arrow
 				// shows the challenge while PlayerVersusEnter waits two seconds.
 				if (cell == currentSelectedPlayer.ballCell)
 				{
-					hudManager.ActivateArrow(dir1, cell.transform.position, 2, Color.red);
+					hudManager.ActivateArrow(originLocPoint, cell.transform.position, 2, Color.red);
 					StartCoroutine(PlayerVersusEnter(2.0f));
 				}
 				else if ((currentSelectedPlayer.cellSelections != null) &&
 						currentSelectedPlayer.cellSelections.Contains(cell))
 				{
-					hudManager.ActivateArrow(dir1, cell.transform.position, 2);
+					hudManager.ActivateArrow(originLocPoint, cell.transform.position, 2);
 					StartCoroutine(PlayerMove(cell, 2.0f));
 				}
 				else if ((currentSelectedPlayer.teamCellSelections != null) &&
@@ -667,24 +665,23 @@ public class SoccerGame : PrisaFen.Game
 
 			if (cell != null)
 			{
-				var dir1 = currentSelectedPlayer.PlayerCell.transform.position;
-				var dir2 = (cell.transform.position - dir1).normalized;
+				var originLocPoint = currentSelectedPlayer.PlayerCell.transform.position;
 				if (cell == currentSelectedPlayer.ballCell)
 				{
-					hudManager.ActivateArrow(dir1, cell.transform.position, 2, Color.red);
+					hudManager.ActivateArrow(originLocPoint, cell.transform.position, 2, Color.red);
 					StartCoroutine(PlayerVersusEnter(2.0f));
 				}
 				else if ((currentSelectedPlayer.cellSelections != null) &&
 						currentSelectedPlayer.cellSelections.Contains(cell))
 				{
-					hudManager.ActivateArrow(dir1, cell.transform.position, 2);
+					hudManager.ActivateArrow(originLocPoint, cell.transform.position, 2);
 					StartCoroutine(PlayerMove(cell, 2.0f));
 					currentSelectedPlayer.AddVisitedCell(cell);
 				}
 			} 
 			else if ((currentSelectedPlayer.teamCellSelections != null))
 			{
-				Player key = null;
+				Player receiver = null;
 				var bestDistance = Mathf.Infinity;
 				for(int i = 0; i < currentSelectedPlayer.teamCellSelections.Count; i++)
 				{
@@ -697,19 +694,19 @@ public class SoccerGame : PrisaFen.Game
 					var distance = (goalCell.transform.position - c.transform.position).magnitude;
 					if(distance < bestDistance)
 					{
-						key = c.Player;
+						receiver = c.Player;
 						bestDistance = distance;
 					}
 				}
 				
-				if(null != key)
+				if(null != receiver)
 				{
 					aYHexWorld.UnSelect();
 					
 					playerActionCount++;
 					ShotsRemaining();
 
-					playerManager.SetBallTo(key.PlayerId);
+					playerManager.SetBallTo(receiver.PlayerId);
 
 					currentSelectedPlayer.ClearAllVisitedCell();
 				}
@@ -974,9 +971,8 @@ public class SoccerGame : PrisaFen.Game
 			if ((currentSelectedPlayer.cellSelections != null) &&
 					currentSelectedPlayer.cellSelections.Contains(cell))
 			 {
-				var dir1 = currentSelectedPlayer.PlayerCell.transform.position;
-				var dir = (cell.transform.position - dir1).normalized;
-				hudManager.ActivateArrow(dir1, cell.transform.position, 3);
+				var originLocPoint = currentSelectedPlayer.PlayerCell.transform.position;
+				hudManager.ActivateArrow(originLocPoint, cell.transform.position, 3);
 				StartCoroutine(PlayerWinVersus(cell, 3.0f));
 			 }
 		}
@@ -993,9 +989,8 @@ public class SoccerGame : PrisaFen.Game
 			if ((currentSelectedPlayer.cellSelections != null) &&
 					currentSelectedPlayer.cellSelections.Contains(cell))
 			 {
-				var dir1 = currentSelectedPlayer.PlayerCell.transform.position;
-				var dir = (cell.transform.position - dir1).normalized;
-				hudManager.ActivateArrow(dir1, cell.transform.position, 3);
+				var originLocPoint = currentSelectedPlayer.PlayerCell.transform.position;
+				hudManager.ActivateArrow(originLocPoint, cell.transform.position, 3);
 				StartCoroutine(PlayerWinVersus(cell, 3.0f));
 			 }
 		}

@@ -183,7 +183,6 @@ public class Tutorial : Game
 
 	private void GridNotifictaion (INotificationParam param)
 	{
-		var notif = param as GridCellNotifications;
 	}
 	
 	private void OnDestinationPlayer(Player p)
@@ -466,7 +465,6 @@ public class Tutorial : Game
 		// The ball button goes off as the carrier leaves its shot cell.
 		hudManager.DesactivateAllShotButton();
 		yield return new WaitForSeconds(time);
-		int layerMask = 1 << 8;
 		// Clears the old cell's content before moving so the grid never lists the player in two
 		// cells.
 		aYHexWorld.SetContent(currentSelectedPlayer.PlayerCell, -1);
@@ -510,7 +508,6 @@ public class Tutorial : Game
 			{
 				var originLocPoint = currentSelectedPlayer.PlayerCell.transform.position;
 				var desLocPoint = cellSelected.transform.position;
-				var dir = (desLocPoint - originLocPoint).normalized;
 				
 				// Checked first: clicking the carrier's cell starts a duel even though it is also
 				// a neighbour.
@@ -609,14 +606,14 @@ public class Tutorial : Game
 	{
 		if(teamFinishRolling[MenuManager.TEAM2])
 		{
-		var ohTeam1 = teamDiceValues[MenuManager.TEAM1];
-		var ohTeam2 = teamDiceValues[MenuManager.TEAM2];
+		var diceTeam1 = teamDiceValues[MenuManager.TEAM1];
+		var diceTeam2 = teamDiceValues[MenuManager.TEAM2];
 		
 		hudManager.DesactivateRolling();
 		//check for 2 dices
 		if(currentTeam == MenuManager.TEAM1)
 		{
-			if(ohTeam1 > ohTeam2)//win the other player with the ball
+			if(diceTeam1 > diceTeam2)//win the other player with the ball
 			{
 				Debug.Log("Team 0 wins");
 				currentAction = EPlayerAction.VERSUS;
@@ -649,7 +646,7 @@ public class Tutorial : Game
 		}
 		if(currentTeam == MenuManager.TEAM2)
 		{
-			if(ohTeam2 > ohTeam1)//win the other player with the ball
+			if(diceTeam2 > diceTeam1)//win the other player with the ball
 			{
 				Debug.Log("Team 1 wins");
 				currentAction = EPlayerAction.VERSUS;
@@ -705,7 +702,6 @@ public class Tutorial : Game
 	{
 		currentAction = EPlayerAction.NONE;
 		yield return new WaitForSeconds(time);
-		int layerMask = 1 << 8;
 		aYHexWorld.SetContent(currentSelectedPlayer.PlayerCell, -1);
 		var block = cell.ThisBlock;
 		// The click on the carrier, a teammate here, made it the player manager's current player,
@@ -733,7 +729,6 @@ public class Tutorial : Game
 			{
 				var originLocPoint = currentSelectedPlayer.PlayerCell.transform.position;
 				var desLocPoint = cellSelected.transform.position;
-				var dir = (desLocPoint - originLocPoint).normalized;
 				
 				hudManager.ActivateArrow(originLocPoint, desLocPoint, 3.0f);
 			
