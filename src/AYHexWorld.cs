@@ -127,8 +127,6 @@ public class AYHexWorld : GLMonoBehaviour, IGame, IManager
 
         map = new FlatHexMap(new Vector2(64.8f, 46.575f)).To3DXZ();
 
-        FlatHexMap imap = new FlatHexMap(new Vector2(80f, 60f) * 0.05f);
-
         int ii = 0;
         foreach (FlatHexPoint p in grid)
         {
@@ -144,8 +142,6 @@ public class AYHexWorld : GLMonoBehaviour, IGame, IManager
             cellSelections.Add(cellSelection);
 
 
-            int i = Mathf.FloorToInt(imap[p].x);
-            int j = Mathf.FloorToInt(imap[p].y);
             float z = 1f;
             block.SetColor(emptyColor);
             block.transform.localScale = new Vector3(200f, 200f, -z);

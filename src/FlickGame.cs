@@ -212,7 +212,6 @@ public partial class FlickGame : PrisaFen.Game {
 	private void ComputeKeeperOffSets(Vector3 direction, Vector3 rotation, out int dir, out float xOffSet, out float yOffSet)
 	{
 		Vector3 d = direction.normalized;
-		Vector3 r = rotation.normalized; 
 
 		float dotX = Vector3.Dot(d, Vector3.right);
 		float dotY = Vector3.Dot(d, Vector3.up);

@@ -28,7 +28,7 @@ public class HexWorld:GLMonoBehaviour
 		map = new FlatHexMap(new Vector2(0.8f, 0.69f) * 0.34f).To3DXZ();
 		// Maps each grid point to heightmap pixel coordinates; points beyond the texture's size
 		// read from GetPixel's wrap or clamp mode.
-		var heightMapPDF = new FlatHexMap(new Vector2(80, 60) * 0.05f);
+		var pixelMap = new FlatHexMap(new Vector2(80, 60) * 0.05f);
 	
 		foreach (var p in grid)
 		{
@@ -38,8 +38,8 @@ public class HexWorld:GLMonoBehaviour
 			newBlock.transform.localPosition = map[p];
 			
 			//get the heightmap coordinates
-			var x = Mathf.FloorToInt(heightMapPDF[p].x);
-			var y = Mathf.FloorToInt(heightMapPDF[p].y);
+			var x = Mathf.FloorToInt(pixelMap[p].x);
+			var y = Mathf.FloorToInt(pixelMap[p].y);
 
 			//get the height from the heightmap
 			var height = heightMap.GetPixel(x, y).r * 4 - 2;

@@ -26,7 +26,7 @@ public class RectWorld : GLMonoBehaviour
 		grid = RectGrid<Block>.Rectangle(50, 50);
 		map = new RectMap(new Vector2(0.8f, 0.69f) * 0.3f).To3DXZ();
 		// Maps each grid point to heightmap pixel coordinates, scaled by 4 by 3 per cell.
-		var heightMapPDF = new RectMap(new Vector2(80, 60) * 0.05f);
+		var pixelMap = new RectMap(new Vector2(80, 60) * 0.05f);
 	
 		foreach (var p in grid)
 		{
@@ -36,8 +36,8 @@ public class RectWorld : GLMonoBehaviour
 			newBlock.transform.localPosition = map[p];
 			
 			//get the heightmap coordinates
-			var x = Mathf.FloorToInt(heightMapPDF[p].x);
-			var y = Mathf.FloorToInt(heightMapPDF[p].y);
+			var x = Mathf.FloorToInt(pixelMap[p].x);
+			var y = Mathf.FloorToInt(pixelMap[p].y);
 
 			//get the height from the heightmap
 			var height = heightMap.GetPixel(x, y).r * 4 - 1.5f;
