@@ -40,7 +40,7 @@ public class SoccerGame : PrisaFen.Game
 	[SerializeField]
 	private Dice aiDice;
 
-	private int currentTeam = 1;
+	private int currentTeam = MenuManager.TEAM2;
 
 	private List<bool> teamFinishRolling = new List<bool>();
 	private List<int> teamDiceValues = new List<int>();
@@ -49,7 +49,7 @@ public class SoccerGame : PrisaFen.Game
 
 	private bool hudBallSelected = false;
 
-	private int[] scores = new int[2] {0,0};
+	private int[] scores = new int[MenuManager.MAX_TEAMS] {0,0};
 	private int scoreToWin = 1;
 
 	public void LoadMenuLevel()
@@ -101,7 +101,7 @@ public class SoccerGame : PrisaFen.Game
 
 		// Team 1 always opens the match. SetBallTo(5) gives the ball to player id 5, and after a
 		// shot the ball goes to 5 or 0 depending on which team shot.
-		currentTeam = 1;
+		currentTeam = MenuManager.TEAM2;
 
 		playerManager.SetBallTo(5);
 
@@ -112,8 +112,8 @@ public class SoccerGame : PrisaFen.Game
 		teamDiceValues.Add(-1);
 		teamDiceValues.Add(-1);
 
-		scores[0] = 0;
-		scores[1] = 0;
+		scores[MenuManager.TEAM1] = 0;
+		scores[MenuManager.TEAM2] = 0;
 
 		ShotsRemaining();
 
@@ -187,10 +187,10 @@ public class SoccerGame : PrisaFen.Game
 				// -1 marks that a team has not rolled yet, and the duel or shot resolves only once
 				// both flags are true. Every entry into a dice state has to reset both pairs, or
 				// the outcome of the previous roll would carry over.
-				teamFinishRolling[0] = false;
-				teamFinishRolling[1] = false;
-				teamDiceValues[0] = -1;
-				teamDiceValues[1] = -1;
+				teamFinishRolling[MenuManager.TEAM1] = false;
+				teamFinishRolling[MenuManager.TEAM2] = false;
+				teamDiceValues[MenuManager.TEAM1] = -1;
+				teamDiceValues[MenuManager.TEAM2] = -1;
 
 				state = State.ShotGame;
 				hudManager.ShowVersus();
@@ -223,10 +223,10 @@ public class SoccerGame : PrisaFen.Game
 		// while the other slot shows zero. For example, after one move with MaxMove 4, the HUD
 		// shows 3.
 		var n = MaxMove - playerActionCount;
-		if(currentTeam == 0)
+		if(currentTeam == MenuManager.TEAM1)
 			hudManager.SetShots(n, 0);
 
-		if(currentTeam == 1)
+		if(currentTeam == MenuManager.TEAM2)
 			hudManager.SetShots(0, n);
 	}
 	protected override IEnumerator Start()
@@ -338,13 +338,13 @@ public class SoccerGame : PrisaFen.Game
 
 			if(playerManager.PlayerHasBall == currentSelectedPlayer)
 			{
-				if(currentTeam == 0 && 
+				if(currentTeam == MenuManager.TEAM1 && 
 					aYHexWorld.LeftShotPositions.Contains(currentSelectedPlayer.PlayerCell))
 				{
 					hudManager.ActiveShotButton(currentTeam);
 				}
 
-				if(currentTeam == 1 && 
+				if(currentTeam == MenuManager.TEAM2 && 
 					aYHexWorld.RightShotPositions.Contains(currentSelectedPlayer.PlayerCell))
 				{
 					hudManager.ActiveShotButton(currentTeam);
@@ -389,13 +389,13 @@ public class SoccerGame : PrisaFen.Game
 
 			if(playerManager.PlayerHasBall == currentSelectedPlayer)
 			{
-				if(currentTeam == 0 && 
+				if(currentTeam == MenuManager.TEAM1 && 
 					aYHexWorld.LeftShotPositions.Contains(currentSelectedPlayer.PlayerCell))
 				{
 					hudManager.ActiveShotButton(currentTeam);
 				}
 
-				if(currentTeam == 1 && 
+				if(currentTeam == MenuManager.TEAM2 && 
 					aYHexWorld.RightShotPositions.Contains(currentSelectedPlayer.PlayerCell))
 				{
 					hudManager.ActiveShotButton(currentTeam);
@@ -479,10 +479,10 @@ public class SoccerGame : PrisaFen.Game
 				{
 					hudBallSelected = true;
 					
-					teamFinishRolling[0] = false;
-					teamFinishRolling[1] = false;
-					teamDiceValues[0] = -1;
-					teamDiceValues[1] = -1;
+					teamFinishRolling[MenuManager.TEAM1] = false;
+					teamFinishRolling[MenuManager.TEAM2] = false;
+					teamDiceValues[MenuManager.TEAM1] = -1;
+					teamDiceValues[MenuManager.TEAM2] = -1;
 
 					state = State.ShotGame;
 					hudManager.ShowVersus();
@@ -502,7 +502,7 @@ public class SoccerGame : PrisaFen.Game
 		
 		// When playing against the computer, its turn waits three seconds before and during each
 		// step so the human can follow what it does.
-		if(versus == false && currentTeam == 0)
+		if(versus == false && currentTeam == MenuManager.TEAM1)
 		{	
 			yield return new WaitForSeconds(3.0f);
 		}
@@ -551,10 +551,10 @@ public class SoccerGame : PrisaFen.Game
 
 		yield return new WaitForSeconds(time);
 
-		teamFinishRolling[0] = false;
-		teamFinishRolling[1] = false;
-		teamDiceValues[0] = -1;
-		teamDiceValues[1] = -1;
+		teamFinishRolling[MenuManager.TEAM1] = false;
+		teamFinishRolling[MenuManager.TEAM2] = false;
+		teamDiceValues[MenuManager.TEAM1] = -1;
+		teamDiceValues[MenuManager.TEAM2] = -1;
 
 		state = State.VersusGame;
 		hudManager.ShowVersus();
@@ -728,7 +728,7 @@ public class SoccerGame : PrisaFen.Game
     {
         Debug.Log("PlayerAction: Enter");
 
-		if(versus == false && currentTeam == 0)
+		if(versus == false && currentTeam == MenuManager.TEAM1)
 		{	
 			yield return new WaitForSeconds(3.0f);
 		}
@@ -768,15 +768,15 @@ public class SoccerGame : PrisaFen.Game
 
 	void SingleVersusGame()
 	{
-		if(teamFinishRolling[0] && teamFinishRolling[1])
+		if(teamFinishRolling[MenuManager.TEAM1] && teamFinishRolling[MenuManager.TEAM2])
 		{
 			hudManager.DesactivateRolling();
 			
 			// The challenger's team must roll strictly higher to win, so a tie goes to the
 			// defender. A loss still costs the challenger one action.
-			if(currentTeam == 0)
+			if(currentTeam == MenuManager.TEAM1)
 			{
-				if(teamDiceValues[0] > teamDiceValues[1])
+				if(teamDiceValues[MenuManager.TEAM1] > teamDiceValues[MenuManager.TEAM2])
 				{
 					Debug.Log("Team 0 wins");
 					currentAction = EPlayerAction.VERSUS;
@@ -809,9 +809,9 @@ public class SoccerGame : PrisaFen.Game
 				}
 			}
 
-			if(currentTeam == 1)
+			if(currentTeam == MenuManager.TEAM2)
 			{
-				if(teamDiceValues[1] > teamDiceValues[0])
+				if(teamDiceValues[MenuManager.TEAM2] > teamDiceValues[MenuManager.TEAM1])
 				{
 					Debug.Log("Team 1 wins");
 					currentAction = EPlayerAction.VERSUS;
@@ -845,13 +845,13 @@ public class SoccerGame : PrisaFen.Game
 
 	void VersusVersusGame()
 	{
-		if(teamFinishRolling[0] && teamFinishRolling[1])
+		if(teamFinishRolling[MenuManager.TEAM1] && teamFinishRolling[MenuManager.TEAM2])
 		{
 			hudManager.DesactivateRolling();
 			
-			if(currentTeam == 0)
+			if(currentTeam == MenuManager.TEAM1)
 			{
-				if(teamDiceValues[0] > teamDiceValues[1])
+				if(teamDiceValues[MenuManager.TEAM1] > teamDiceValues[MenuManager.TEAM2])
 				{
 					Debug.Log("Team 0 wins");
 					currentAction = EPlayerAction.VERSUS;
@@ -881,9 +881,9 @@ public class SoccerGame : PrisaFen.Game
 				}
 			}
 
-			if(currentTeam == 1)
+			if(currentTeam == MenuManager.TEAM2)
 			{
-				if(teamDiceValues[1] > teamDiceValues[0])
+				if(teamDiceValues[MenuManager.TEAM2] > teamDiceValues[MenuManager.TEAM1])
 				{
 					Debug.Log("Team 1 wins");
 					currentAction = EPlayerAction.VERSUS;
@@ -1015,15 +1015,15 @@ public class SoccerGame : PrisaFen.Game
 
 	void SingleShotGame()
 	{
-		if(teamFinishRolling[0] && teamFinishRolling[1])
+		if(teamFinishRolling[MenuManager.TEAM1] && teamFinishRolling[MenuManager.TEAM2])
 		{
 			hudManager.DesactivateRolling();
-			if(currentTeam == 0)
+			if(currentTeam == MenuManager.TEAM1)
 			{
-				if(teamDiceValues[0] > teamDiceValues[1])
+				if(teamDiceValues[MenuManager.TEAM1] > teamDiceValues[MenuManager.TEAM2])
 				{
-					scores[0]++;
-					hudManager.SetScores(scores[0], scores[1]);
+					scores[MenuManager.TEAM1]++;
+					hudManager.SetScores(scores[MenuManager.TEAM1], scores[MenuManager.TEAM2]);
 					goalMessage.SetActive(true);
 				}
 				else
@@ -1032,13 +1032,13 @@ public class SoccerGame : PrisaFen.Game
 				}
 			}
 
-			if(currentTeam == 1)
+			if(currentTeam == MenuManager.TEAM2)
 			{
-				if(teamDiceValues[1] > teamDiceValues[0])
+				if(teamDiceValues[MenuManager.TEAM2] > teamDiceValues[MenuManager.TEAM1])
 				{
 					Debug.Log("Team 1 goal");
-					scores[1]++;
-					hudManager.SetScores(scores[0], scores[1]);
+					scores[MenuManager.TEAM2]++;
+					hudManager.SetScores(scores[MenuManager.TEAM1], scores[MenuManager.TEAM2]);
 					goalMessage.SetActive(true);
 				}
 				else
@@ -1049,7 +1049,7 @@ public class SoccerGame : PrisaFen.Game
 
 			// The match ends as soon as either side reaches scoreToWin. With scoreToWin at 1, the
 			// first goal ends it.
-			if(scores[0] == scoreToWin || scores[1] == scoreToWin)
+			if(scores[MenuManager.TEAM1] == scoreToWin || scores[MenuManager.TEAM2] == scoreToWin)
 			{
 				state = State.EndGame;
 			}
@@ -1062,18 +1062,18 @@ public class SoccerGame : PrisaFen.Game
 
 	void VersusShotGame()
 	{
-		if(teamFinishRolling[0] && teamFinishRolling[1])
+		if(teamFinishRolling[MenuManager.TEAM1] && teamFinishRolling[MenuManager.TEAM2])
 		{
 			hudManager.DesactivateRolling();
-			if(currentTeam == 0)
+			if(currentTeam == MenuManager.TEAM1)
 			{
 				// On the computer's shot, the ball goes to player 5 or 0 before the roll is
 				// compared. The result step sets it again.
 				playerManager.SetBallTo(5);
-				if(teamDiceValues[0] > teamDiceValues[1])
+				if(teamDiceValues[MenuManager.TEAM1] > teamDiceValues[MenuManager.TEAM2])
 				{
-					scores[0]++;
-					hudManager.SetScores(scores[0], scores[1]);
+					scores[MenuManager.TEAM1]++;
+					hudManager.SetScores(scores[MenuManager.TEAM1], scores[MenuManager.TEAM2]);
 					goalMessage.SetActive(true);
 				}
 				else
@@ -1082,14 +1082,14 @@ public class SoccerGame : PrisaFen.Game
 				}
 			}
 
-			if(currentTeam == 1)
+			if(currentTeam == MenuManager.TEAM2)
 			{
 				playerManager.SetBallTo(0);
-				if(teamDiceValues[1] > teamDiceValues[0])
+				if(teamDiceValues[MenuManager.TEAM2] > teamDiceValues[MenuManager.TEAM1])
 				{
 					Debug.Log("Team 1 goal");
-					scores[1]++;
-					hudManager.SetScores(scores[0], scores[1]);
+					scores[MenuManager.TEAM2]++;
+					hudManager.SetScores(scores[MenuManager.TEAM1], scores[MenuManager.TEAM2]);
 					goalMessage.SetActive(true);
 				}
 				else
@@ -1098,7 +1098,7 @@ public class SoccerGame : PrisaFen.Game
 				}
 			}
 
-			if(scores[0] == scoreToWin || scores[1] == scoreToWin)
+			if(scores[MenuManager.TEAM1] == scoreToWin || scores[MenuManager.TEAM2] == scoreToWin)
 			{
 				state = State.EndGame;
 			}
@@ -1153,11 +1153,11 @@ public class SoccerGame : PrisaFen.Game
 		// After a shot, the ball goes to the team not shooting: player 5 when team 0 shot, player
 		// 0 when team 1 shot. The grid contents are cleared before players are put back, since
 		// OnInstantiatePlayer refills each cell with its player's id.
-		if(currentTeam == 0)
+		if(currentTeam == MenuManager.TEAM1)
 		{
 			playerManager.SetBallTo(5);
 		}
-		else if(currentTeam == 1)
+		else if(currentTeam == MenuManager.TEAM2)
 		{
 			playerManager.SetBallTo(0);
 		}
@@ -1182,11 +1182,11 @@ public class SoccerGame : PrisaFen.Game
 		goalMessage.SetActive(false);
 		missMessage.SetActive(false);
 
-		if(currentTeam == 0)
+		if(currentTeam == MenuManager.TEAM1)
 		{
 			playerManager.SetBallTo(5);
 		}
-		else if(currentTeam == 1)
+		else if(currentTeam == MenuManager.TEAM2)
 		{
 			playerManager.SetBallTo(0);
 		}
@@ -1233,7 +1233,7 @@ public class SoccerGame : PrisaFen.Game
 
 		// The scores are passed as team 1 then team 0, matching ShowEndGame's local and visitor
 		// order with the textures that follow.
-		hudManager.ShowEndGame(scores[1], scores[0], uiLocal.mainTexture, uiVisitor.mainTexture);
+		hudManager.ShowEndGame(scores[MenuManager.TEAM2], scores[MenuManager.TEAM1], uiLocal.mainTexture, uiVisitor.mainTexture);
 
         ShowAds();
         while (state == State.EndGame)
