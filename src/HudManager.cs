@@ -66,7 +66,7 @@ public class HudManager : PrisaFen.ModuleManager {
 	private void HandleOnFinishDice0 (int obj)
 	{
 		HudDiceNotifications notification = new HudDiceNotifications();		
-		notification.team = 0;
+		notification.team = MenuManager.TEAM1;
 		notification.value = obj;
 		NotifyObservers(notification);
 	}
@@ -74,7 +74,7 @@ public class HudManager : PrisaFen.ModuleManager {
 	private void HandleOnFinishDice1 (int obj)
 	{
 		HudDiceNotifications notification = new HudDiceNotifications();		
-		notification.team = 1;
+		notification.team = MenuManager.TEAM2;
 		notification.value = obj;
 		NotifyObservers(notification);
 	}

@@ -79,7 +79,7 @@ public class PlayerManager : ModuleManager {
 			cell.Player = player;
 			Teams[teamId].Add(player);
 			// Team 0 is blue and every later team is red; the teamColors list is not used here.
-			if (teamId == 0)
+			if (teamId == MenuManager.TEAM1)
 				player.SetTeamColor (Color.blue);
 			else
 				player.SetTeamColor (Color.red);
